@@ -79,12 +79,12 @@ namespace DorvaRo.GarleVia
 
 			OleDbConnection Connection = new OleDbConnection(connectionString);
 
-			// Open sits outside the try, so an exception it throws does not reach the message box
-			// below.
-			Connection.Open();
-
 			try
 			{
+				// Open sits inside the try, so a source that cannot be opened reaches the message box
+				// below.
+				Connection.Open();
+
 				// Restrictions are catalog, schema, table name and table type. "TABLE" leaves out
 				// views and system tables, and column 2 of each row is TABLE_NAME.
 				dt = Connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, 

@@ -1,15 +1,40 @@
 namespace DorvaRo.GarleVia.Tests
 {
 	using System;
+	using System.IO;
+	using System.Linq;
 	using System.Reflection;
 	using System.Windows.Forms;
 
 	/// <summary>
-	/// Answers the program's modal dialogs as a user would: a timer started before the click finds
-	/// the dialog among the open forms and presses its buttons.
+	/// Drives the program as a user would. A modal dialog is answered by a timer, started before
+	/// the click, that finds the dialog among the open forms and presses its buttons.
 	/// </summary>
 	static class Ui
 	{
+		public static readonly string SampleMdb = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.mdb");
+
+		/// <summary>File > Open File..., the dialog answered with path, as a user would.</summary>
+		public static void OpenFile(MainWindow window, string path)
+		{
+			AnswerFileDialog("Open", path);
+			window.Menu.MenuItems[0].MenuItems[0].PerformClick();
+		}
+
+		public static string[] ListedTables(MainWindow window)
+		{
+			return ((ListView) window.Controls[0]).Items.Cast<ListViewItem>().Select(item => item.Text).ToArray();
+		}
+
+		/// <summary>Double-clicks the named table and returns the ResultForm that opens.</summary>
+		public static Form OpenTable(MainWindow window, string name)
+		{
+			ListView list = (ListView) window.Controls[0];
+			list.Items.Cast<ListViewItem>().First(item => item.Text == name).Selected = true;
+			Invoke(list, "OnDoubleClick", EventArgs.Empty);
+			return Application.OpenForms.OfType<ResultForm>().Last();
+		}
+
 		public static void WhenShown(string title, Action<Form> answer)
 		{
 			Timer timer = new Timer();
@@ -18,7 +43,7 @@ namespace DorvaRo.GarleVia.Tests
 			{
 				foreach(Form form in Application.OpenForms)
 				{
-					if(form.Text == title && form.Visible)
+					if(form.Text == title && form.Visible && form.Modal)
 					{
 						timer.Dispose();
 						answer(form);
