@@ -65,9 +65,8 @@ namespace DorvaRo.GarleVia
 						// column headers
 						foreach(DataColumn c in table.Columns)
 						{
-							// A separator follows every field, the last one too. Values are
-							// written unquoted.
-							sw.Write(c.ColumnName+separator);
+							// A separator stands between fields, not after the last one.
+							sw.Write((c.Ordinal > 0 ? separator.ToString() : "") + quote(c.ColumnName, separator));
 						}
 						sw.WriteLine();
 				
@@ -77,7 +76,7 @@ namespace DorvaRo.GarleVia
 						{
 							foreach(DataColumn c in table.Columns)
 							{
-								sw.Write(r[c.ColumnName].ToString() + separator);
+								sw.Write((c.Ordinal > 0 ? separator.ToString() : "") + quote(r[c.ColumnName].ToString(), separator));
 							}
 					
 							sw.WriteLine();
@@ -85,6 +84,15 @@ namespace DorvaRo.GarleVia
 					}
 				}
 			}
+		}
+
+		// A value that holds the separator, a double quote or a line break goes in double quotes,
+		// its quotes doubled.
+		private static string quote(string value, char separator)
+		{
+			if( value.IndexOfAny(new char[] {separator, '"', '\r', '\n'}) < 0 )
+				return value;
+			return "\"" + value.Replace("\"", "\"\"") + "\"";
 		}
 
 		private void OKButton_Click(object sender, System.EventArgs e)
