@@ -1,10 +1,12 @@
 // Stand-in for the OLE DB providers, compiled into GarleVia.exe when the build is not on Windows:
 // Mono's System.Data.OleDb throws NotImplementedException, and Linux has no Jet provider. It holds
 // only the System.Data.OleDb members that src/ calls. Provider=Microsoft.Jet.OLEDB.4.0 reads the
-// .mdb named by Data Source with mdbtools (mdb-tables, mdb-export).
+// .mdb named by Data Source with mdbtools (mdb-tables, mdb-export). Provider=SQLOLEDB is handed on
+// through ODBC to a MariaDB server standing in for SQL Server, in sql_mode MSSQL.
 namespace System.Data.OleDb
 {
 	using System.Data.Common;
+	using System.Data.Odbc;
 	using System.Diagnostics;
 	using System.Text;
 	using System.Text.RegularExpressions;
@@ -51,6 +53,7 @@ namespace System.Data.OleDb
 		readonly string connectionString;
 		OleDbConnectionStringBuilder settings;
 		string[] tableNames;
+		OdbcConnection server;
 
 		public OleDbConnection(string connectionString)
 		{
@@ -75,6 +78,31 @@ namespace System.Data.OleDb
 					tableNames = Run("mdb-tables", "-1", builder.DataSource).Split(
 						new char[] {'\n'}, StringSplitOptions.RemoveEmptyEntries);
 					break;
+				case "SQLOLEDB":
+					OdbcConnectionStringBuilder odbc = new OdbcConnectionStringBuilder();
+					odbc.Driver = "MariaDB Unicode";
+					odbc["Server"] = builder.DataSource == "(local)" ? "localhost" : builder.DataSource;
+					odbc["UID"] = builder.Get("uid");
+					odbc["PWD"] = builder.Get("pwd");
+					odbc["Database"] = builder.Get("database");
+					server = new OdbcConnection(odbc.ConnectionString);
+					try
+					{
+						server.Open();
+						// Reads SQL Server's [name] quoting, with ']]' for ']'.
+						Command("SET sql_mode = ?", "MSSQL").ExecuteNonQuery();
+						OdbcDataAdapter tables = new OdbcDataAdapter(Command("SELECT TABLE_NAME FROM " +
+							"information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_TYPE = ?", "BASE TABLE"));
+						DataTable names = new DataTable();
+						tables.Fill(names);
+						tableNames = Array.ConvertAll(names.Select(), row => (string) row[0]);
+					}
+					catch( OdbcException e )
+					{
+						server.Close();
+						throw new OleDbException(e.Message, e);
+					}
+					break;
 				default:
 					throw new InvalidOperationException("The '" + builder.Provider +
 						"' provider is not registered on the local machine.");
@@ -84,7 +112,16 @@ namespace System.Data.OleDb
 
 		public void Close()
 		{
+			if( server != null )
+				server.Close();
 			settings = null;
+		}
+
+		OdbcCommand Command(string text, string value)
+		{
+			OdbcCommand command = new OdbcCommand(text, server);
+			command.Parameters.AddWithValue("value", value);
+			return command;
 		}
 
 		/// <summary>
@@ -102,11 +139,22 @@ namespace System.Data.OleDb
 
 		internal int Fill(DataSet dataSet, string srcTable, string selectCommandText)
 		{
+			if( server != null )
+			{
+				try
+				{
+					return new OdbcDataAdapter(selectCommandText, server).Fill(dataSet, srcTable);
+				}
+				catch( OdbcException e )
+				{
+					throw new OleDbException(e.Message, e);
+				}
+			}
+
 			Match select = Regex.Match(selectCommandText, @"^SELECT \* FROM \[(.*)\]$");
 			if( !select.Success )
 				throw new OleDbException("Only SELECT * FROM [table] is understood: " + selectCommandText, null);
 			string name = select.Groups[1].Value.Replace("]]", "]");
-
 			string[] rows = Run("mdb-export", "-Q", "-d", FieldEnd.ToString(), "-R", RowEnd.ToString(),
 				settings.DataSource, name).Split(RowEnd);
 			DataTable table = dataSet.Tables.Add(srcTable);
