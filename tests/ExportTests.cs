@@ -32,7 +32,7 @@ namespace DorvaRo.GarleVia.Tests
 			using(Form result = Ui.OpenTable(window, "Customers"))
 			{
 				Ui.AnswerFileDialog("Save As", path);
-				Ui.Find<Button>(result, b => b.Text == "E&xport").PerformClick();
+				Ui.Press(result, "Export");
 			}
 			return path;
 		}
@@ -72,7 +72,7 @@ namespace DorvaRo.GarleVia.Tests
 		public void OKClosesTheResultForm()
 		{
 			Form result = Ui.OpenTable(window, "Customers");
-			Ui.Find<Button>(result, b => b.Text == "OK").PerformClick();
+			Ui.Press(result, "OK");
 			Assert.True(result.IsDisposed);
 		}
 	}

@@ -16,7 +16,7 @@ namespace DorvaRo.GarleVia.Tests
 				Assert.Equal("GarleVia 1.1", window.Text);
 				Assert.Equal("&File", window.Menu.MenuItems[0].Text);
 				Assert.Equal("&Help", window.Menu.MenuItems[1].Text);
-				Assert.Single(((ImageList) Ui.Field(window, "imageList1")).Images);
+				Assert.Single(((ListView) window.Controls[0]).SmallImageList.Images);
 			}
 		}
 

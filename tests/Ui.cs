@@ -89,11 +89,6 @@ namespace DorvaRo.GarleVia.Tests
 				BindingFlags.NonPublic | BindingFlags.Instance).GetValue(messageBox);
 		}
 
-		public static object Field(object owner, string name)
-		{
-			return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-		}
-
 		public static void Invoke(object owner, string method, params object[] args)
 		{
 			owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
