@@ -1,6 +1,5 @@
 namespace DorvaRo.GarleVia.Tests
 {
-	using System;
 	using System.Windows.Forms;
 	using Xunit;
 
