@@ -68,8 +68,9 @@ namespace DorvaRo.GarleVia
 			{
 				form.ShowDialog();
 				// Runs whether the dialog closed by OK or Cancel. Cancel leaves connectionString
-				// as it was, so the current source is listed again.
-				showTables();
+				// as it was, so the current source, if there is one, is listed again.
+				if( connectionString != null )
+					showTables();
 			}
 		}
 

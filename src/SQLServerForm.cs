@@ -128,6 +128,7 @@ namespace DorvaRo.GarleVia
 			// 
 			this.password.Location = new System.Drawing.Point(96, 80);
 			this.password.Name = "password";
+			this.password.PasswordChar = '*';
 			this.password.TabIndex = 5;
 			this.password.Text = "";
 			// 

@@ -6,15 +6,19 @@ namespace DorvaRo.GarleVia.Tests
 	/// <summary>Needs the MariaDB server that stands in for SQL Server, loaded with data/northwind.sql.</summary>
 	public class SqlServerTests
 	{
-		static void Connect(MainWindow window, string password, string button)
+		/// <summary>Returns the dialog's password box.</summary>
+		static TextBox Connect(MainWindow window, string password, string button)
 		{
+			TextBox box = null;
 			Ui.WhenShown("SQL Server", form =>
 			{
+				box = Ui.Find<TextBox>(form, t => t.Name == "password");
 				if(password != null)
-					Ui.Find<TextBox>(form, t => t.Name == "password").Text = password;
+					box.Text = password;
 				Ui.Press(form, button);
 			});
 			window.Menu.MenuItems[0].MenuItems[1].PerformClick();
+			return box;
 		}
 
 		[Fact]
@@ -42,7 +46,7 @@ namespace DorvaRo.GarleVia.Tests
 				window.Show();
 				string text = null;
 				Ui.WhenShown("GarleVia 1.1", box => { text = Ui.MessageText(box); Ui.Press(box, "OK"); });
-				Connect(window, "wrong", "OK");
+				Assert.Equal('*', Connect(window, "wrong", "OK").PasswordChar);
 				Assert.Equal("Unable to access database", text);
 			}
 		}
@@ -53,6 +57,8 @@ namespace DorvaRo.GarleVia.Tests
 			using(MainWindow window = new MainWindow())
 			{
 				window.Show();
+				Connect(window, null, "Cancel");
+				Assert.Empty(Ui.ListedTables(window));
 				Ui.OpenFile(window, Ui.SampleMdb);
 				Connect(window, null, "Cancel");
 				Assert.Equal(new[] { "Customers", "Order Details" }, Ui.ListedTables(window));
