@@ -67,8 +67,6 @@ namespace System.Data.OleDb
 
 		public void Open()
 		{
-			if( string.IsNullOrEmpty(connectionString) )
-				throw new InvalidOperationException("The ConnectionString property has not been initialized.");
 			OleDbConnectionStringBuilder builder = new OleDbConnectionStringBuilder();
 			builder.ConnectionString = connectionString;
 			switch( builder.Provider.ToUpperInvariant() )
