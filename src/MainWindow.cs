@@ -47,7 +47,7 @@ namespace DorvaRo.GarleVia
 		}
 
 
-		private void fileMenu_Click(object sender, System.EventArgs e)
+		private void openFileMenu_Click(object sender, System.EventArgs e)
 		{
 			OpenFileDialog openFileDialog1 = new OpenFileDialog();
 
@@ -239,7 +239,7 @@ namespace DorvaRo.GarleVia
 			// 
 			this.openFileMenu.Index = 0;
 			this.openFileMenu.Text = "&Open File...";
-			this.openFileMenu.Click += new System.EventHandler(this.fileMenu_Click);
+			this.openFileMenu.Click += new System.EventHandler(this.openFileMenu_Click);
 			// 
 			// connectToSqlMenu
 			// 
