@@ -109,13 +109,13 @@ namespace DorvaRo.GarleVia
 			Connection.Close();
 		}
 
-		private void showTable(string TableName)
+		private void showTable(string tableName)
 		{
 			DataSet ds = new DataSet();
 
 			OleDbConnection Connection = new OleDbConnection(connectionString);
 			// The name is bracket-quoted with ']' doubled, so "a]b" becomes [a]]b].
-			OleDbDataAdapter da = new OleDbDataAdapter("SELECT * FROM [" + TableName.Replace("]", "]]") + "]", Connection);
+			OleDbDataAdapter da = new OleDbDataAdapter("SELECT * FROM [" + tableName.Replace("]", "]]") + "]", Connection);
 
 			da.Fill(ds, "Result");		
 			
@@ -123,7 +123,7 @@ namespace DorvaRo.GarleVia
 
 			// ResultForm binds to the table named "Result", so this name must match the one passed
 			// to Fill.
-			Form resultForm = new ResultForm(ds, TableName);
+			Form resultForm = new ResultForm(ds, tableName);
 
 			resultForm.Show();
 
